@@ -101,7 +101,6 @@ internal class BuildPowerMouseMode : MouseMode
                         if (!LevelManager.Instance.WorldMap.GetTileAt(sx, y).HasPowerLines)
                         {
                             Job Jobby = Job.CreateJob(Job.JobType.BuildPower, LevelManager.Instance.WorldMap.GetTileAt(sx, y), null);
-                            JobQueue.Instance.Enqueue(Jobby);
                         }
                     }
                 }
@@ -112,7 +111,6 @@ internal class BuildPowerMouseMode : MouseMode
                         if (!LevelManager.Instance.WorldMap.GetTileAt(sx, y).HasPowerLines)
                         {
                             Job Jobby = Job.CreateJob(Job.JobType.BuildPower, LevelManager.Instance.WorldMap.GetTileAt(sx, y), null);
-                            JobQueue.Instance.Enqueue(Jobby);
                         }
                     }
                 }
@@ -124,7 +122,6 @@ internal class BuildPowerMouseMode : MouseMode
                     if (!LevelManager.Instance.WorldMap.GetTileAt(x, sy).HasPowerLines)
                     {
                         Job Jobby = Job.CreateJob(Job.JobType.BuildPower, LevelManager.Instance.WorldMap.GetTileAt(x, sy), null);
-                        JobQueue.Instance.Enqueue(Jobby);
                     }
                 }
             }
@@ -135,7 +132,6 @@ internal class BuildPowerMouseMode : MouseMode
                     if (!LevelManager.Instance.WorldMap.GetTileAt(x, sy).HasPowerLines)
                     {
                         Job Jobby = Job.CreateJob(Job.JobType.BuildPower, LevelManager.Instance.WorldMap.GetTileAt(x, sy), null);
-                        JobQueue.Instance.Enqueue(Jobby);
                     }
                 }
             }

@@ -147,7 +147,7 @@ class BuildRoomMouseMode : MouseMode
         for (int i = xStart; i <= xEnd; i ++ ) {
             for (int j = yStart; j <= yEnd; j ++ ) {
                 Tile t = LevelManager.Instance.WorldMap.GetTileAt(i, j);
-                if(t.Type == Tile.TileType.Nothing || t.Type == Tile.TileType.Ship || t.WaitingBuild || t.Type == Tile.TileType.ShipConnection || t.Type == Tile.TileType.Mine || t.Type == Tile.TileType.Condenser || t.Type == Tile.TileType.Generator || t.Type == Tile.TileType.LifeSupport){
+                if(t.Type == Tile.TileType.Unbuildable || t.Type == Tile.TileType.Ship || t.WaitingBuild || t.Type == Tile.TileType.ShipConnection || t.Type == Tile.TileType.Mine || t.Type == Tile.TileType.Condenser || t.Type == Tile.TileType.Generator || t.Type == Tile.TileType.LifeSupport){
                     return false;
                 }
             }

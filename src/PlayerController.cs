@@ -252,10 +252,11 @@ public class PlayerController : MonoBehaviour
     private void DoPathToJob()
     {
         // Pathing spans frames. The first frame starts a thread, frames wait while findingPath is
-        // set, and the frame after it clears reads pathFound. threadStarted stops a second thread
-        // from starting before the first has set findingPath.
+        // set, and the frame after it clears reads pathFound. findingPath is set before the thread
+        // starts, so a result is never read before its search has run.
         if (!findingPath && !threadStarted)
         {
+            findingPath = true;
             ThreadStart ts = new ThreadStart(FindPathToJob);
             Thread thread = new Thread(ts);
             thread.Start();
@@ -282,6 +283,7 @@ public class PlayerController : MonoBehaviour
         // Same three-phase thread handshake as DoPathToJob.
         if (!findingPath && !threadStarted)
         {
+            findingPath = true;
             ThreadStart ts = new ThreadStart(FindPathToShip);
             Thread thread = new Thread(ts);
             thread.Start();
@@ -437,9 +439,9 @@ public class PlayerController : MonoBehaviour
 
     private void DoDoingJob()
     {
-        // Goes back to pathing when the job tile is more than one tile away by this measure. The
-        // sum is dx minus dy, so a diagonal offset of (1,1) gives 0.
-        if (Mathf.Abs(currentJob.JobTile.X - currentTile.X + currentTile.Y - currentJob.JobTile.Y) > 1)
+        // Goes back to pathing when the worker is more than one tile from the job tile, and from
+        // the second job tile where there is one.
+        if (Tile.CostEstimate(currentJob.JobTile, currentTile) > 1 && (currentJob.JobTile2 == null || Tile.CostEstimate(currentJob.JobTile2, currentTile) > 1))
         {
             state = PlayerState.PathingToJob;
             return;
@@ -632,7 +634,7 @@ public class PlayerController : MonoBehaviour
                 path = Path.FindPath(currentTile, neighbor, new Path.EnterCostDelegate(Tile.CostToEnterNormal), Tile.BlockedCost, new Path.CostEstimateDelegate(Tile.CostEstimate));
             }
 
-            if (path != null)
+            if (path != null && path.Count > 0)
             {
                 pathFound = true;
                 findingPath = false;
@@ -647,7 +649,7 @@ public class PlayerController : MonoBehaviour
                 path = Path.FindPath(currentTile, neighbor, new Path.EnterCostDelegate(Tile.CostToEnterNormal), Tile.BlockedCost, new Path.CostEstimateDelegate(Tile.CostEstimate));
             }
 
-            if (path != null)
+            if (path != null && path.Count > 0)
             {
                 pathFound = true;
                 findingPath = false;
@@ -664,7 +666,7 @@ public class PlayerController : MonoBehaviour
                     path = Path.FindPath(currentTile, neighbor, new Path.EnterCostDelegate(Tile.CostToEnterNormal), Tile.BlockedCost, new Path.CostEstimateDelegate(Tile.CostEstimate));
                 }
 
-                if (path != null)
+                if (path != null && path.Count > 0)
                 {
                     pathFound = true;
                     findingPath = false;
@@ -683,7 +685,7 @@ public class PlayerController : MonoBehaviour
 
         path = Path.FindPath(currentTile, shipResourceTile, new Path.EnterCostDelegate(Tile.CostToEnterNormal), Tile.BlockedCost, new Path.CostEstimateDelegate(Tile.CostEstimate));
 
-        if (path != null)
+        if (path != null && path.Count > 0)
         {
             pathFound = true;
             findingPath = false;
