@@ -120,7 +120,15 @@ public class GameHost
 					args[i] = Convert.ChangeType(argument, type, CultureInfo.InvariantCulture);
 				}
 			}
-			method.Invoke(b, args);
+			try
+			{
+				method.Invoke(b, args);
+			}
+			catch (TargetInvocationException e)
+			{
+				// As the engine does, a button's exception is printed and the game goes on.
+				this.output.WriteLine(e.InnerException);
+			}
 			PlayerLoop.EndOfFrame();
 			return;
 		}

@@ -217,6 +217,7 @@ public class JobTests
 		Assert.Equal(Tile.TileType.ResourceSteel, deposit.Type);
 		Assert.Equal(Tile.TileType.Ship, play.At(0, 1).Type);
 		Assert.Equal(Tile.TileType.ShipConnection, play.At(1, 0).Type);
+		Assert.Contains(Play.Field<List<AudioSource>>(SoundManager.Instance, "audios"), a => a.clip != null && a.clip.name == "Break");
 	}
 
 	[Fact]
