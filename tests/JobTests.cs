@@ -125,8 +125,13 @@ public class JobTests
 	{
 		Play play = new Play();
 		play.ClearBelowShip();
+		// The lower tile has no walkable neighbour but the upper one, so the worker builds from
+		// beside the upper tile.
 		Tile lower = play.Set(-2, -3, Tile.TileType.Floor);
 		Tile upper = play.Set(-2, -2, Tile.TileType.Floor);
+		play.Set(-3, -3, Tile.TileType.Wall);
+		play.Set(-1, -3, Tile.TileType.Wall);
+		play.Set(-2, -4, Tile.TileType.Wall);
 		play.Run("ui MouseController.SetMode Bed");
 
 		play.Click(upper);

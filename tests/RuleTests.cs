@@ -23,24 +23,6 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void BedReachedOnlyBesideItsUpperTileIsBuilt()
-	{
-		Play play = new Play();
-		play.ClearBelowShip();
-		Tile lower = play.Set(-3, -4, Tile.TileType.Floor);
-		Tile upper = play.Set(-3, -3, Tile.TileType.Floor);
-		play.Set(-4, -4, Tile.TileType.Wall);
-		play.Set(-2, -4, Tile.TileType.Wall);
-		play.Set(-3, -5, Tile.TileType.Wall);
-		play.Run("ui MouseController.SetMode Bed");
-		play.Click(lower);
-
-		Assert.True(play.RunUntilIdle(2000));
-		Assert.Equal((Tile.TileType.Bed_0, Tile.TileType.Bed_1), (lower.Type, upper.Type));
-		Assert.Equal(140 - 3, play.Total("Steel"));
-	}
-
-	[Fact]
 	public void RoomPlacementRules()
 	{
 		Play play = new Play();
