@@ -38,14 +38,16 @@ class BuildCondenserMouseMode :  MouseMode
         // hidden again only by ExitMode.
         MouseController.Instance.LineRenderer.enabled = true;
         MouseController.Instance.LineRenderer.material.color= (canBuildHere) ? Color.green : Color.red;
-        // Draw line around mouse
-        Vector3[] LinePoints = {new Vector3(currentTile.X - 0.5f, currentTile.Y - 0.5f, -1), 
-                                    new Vector3(currentTile.X + 0.5f, currentTile.Y - 0.5f, -1), 
-                                    new Vector3(currentTile.X + 0.5f, currentTile.Y + 0.5f, -1), 
-                                    new Vector3(currentTile.X - 0.5f, currentTile.Y + 0.5f, -1),
-                                    new Vector3(currentTile.X - 0.5f, currentTile.Y - 0.5f, -1)};
-        MouseController.Instance.LineRenderer.SetPositions(LinePoints);
-        MouseController.Instance.LineRenderer.positionCount = 5;
+        if (currentTile != null) {
+            // Draw line around mouse
+            Vector3[] LinePoints = {new Vector3(currentTile.X - 0.5f, currentTile.Y - 0.5f, -1), 
+                                        new Vector3(currentTile.X + 0.5f, currentTile.Y - 0.5f, -1), 
+                                        new Vector3(currentTile.X + 0.5f, currentTile.Y + 0.5f, -1), 
+                                        new Vector3(currentTile.X - 0.5f, currentTile.Y + 0.5f, -1),
+                                        new Vector3(currentTile.X - 0.5f, currentTile.Y - 0.5f, -1)};
+            MouseController.Instance.LineRenderer.SetPositions(LinePoints);
+            MouseController.Instance.LineRenderer.positionCount = 5;
+        }
         if (Input.GetMouseButtonDown(0) && canBuildHere) {
             // A click queues the job; nothing stops a click each frame, but WaitingBuild rejects
             // repeat clicks on the same tile.

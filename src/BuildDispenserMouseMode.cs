@@ -40,14 +40,16 @@ class BuildDispenserMouseMode : MouseMode
         MouseController.Instance.LineRenderer.enabled = true;
         // Green means a left click will queue the job; red means the click is ignored.
         MouseController.Instance.LineRenderer.material.color= (canBuildHere) ? Color.green : Color.red;
-        // Draw line around mouse
-        Vector3[] LinePoints = {new Vector3(currentTile.X - 0.5f, currentTile.Y - 0.5f, -1), 
-                                    new Vector3(currentTile.X + 0.5f, currentTile.Y - 0.5f, -1), 
-                                    new Vector3(currentTile.X + 0.5f, currentTile.Y + 0.5f, -1), 
-                                    new Vector3(currentTile.X - 0.5f, currentTile.Y + 0.5f, -1),
-                                    new Vector3(currentTile.X - 0.5f, currentTile.Y - 0.5f, -1)};
-        MouseController.Instance.LineRenderer.SetPositions(LinePoints);
-        MouseController.Instance.LineRenderer.positionCount = 5;
+        if (currentTile != null) {
+            // Draw line around mouse
+            Vector3[] LinePoints = {new Vector3(currentTile.X - 0.5f, currentTile.Y - 0.5f, -1), 
+                                        new Vector3(currentTile.X + 0.5f, currentTile.Y - 0.5f, -1), 
+                                        new Vector3(currentTile.X + 0.5f, currentTile.Y + 0.5f, -1), 
+                                        new Vector3(currentTile.X - 0.5f, currentTile.Y + 0.5f, -1),
+                                        new Vector3(currentTile.X - 0.5f, currentTile.Y - 0.5f, -1)};
+            MouseController.Instance.LineRenderer.SetPositions(LinePoints);
+            MouseController.Instance.LineRenderer.positionCount = 5;
+        }
         if (Input.GetMouseButtonDown(0) && canBuildHere) {
             // The second tile argument is null because a dispenser covers one tile.
             Job newJob = Job.CreateJob(Job.JobType.BuildWaterDispenser, currentTile, null);

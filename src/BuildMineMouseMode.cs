@@ -41,14 +41,16 @@ class BuildMineMouseMode : MouseMode
 
         MouseController.Instance.LineRenderer.enabled = true;
         MouseController.Instance.LineRenderer.material.color= (canBuildHere) ? Color.green : Color.red;
-        // Draw line around mouse
-        Vector3[] LinePoints = {new Vector3(currentTile.X - 0.5f, currentTile.Y - 0.5f, -1), 
-                                    new Vector3(currentTile.X + 0.5f, currentTile.Y - 0.5f, -1), 
-                                    new Vector3(currentTile.X + 0.5f, currentTile.Y + 0.5f, -1), 
-                                    new Vector3(currentTile.X - 0.5f, currentTile.Y + 0.5f, -1),
-                                    new Vector3(currentTile.X - 0.5f, currentTile.Y - 0.5f, -1)};
-        MouseController.Instance.LineRenderer.SetPositions(LinePoints);
-        MouseController.Instance.LineRenderer.positionCount = 5;
+        if (currentTile != null) {
+            // Draw line around mouse
+            Vector3[] LinePoints = {new Vector3(currentTile.X - 0.5f, currentTile.Y - 0.5f, -1), 
+                                        new Vector3(currentTile.X + 0.5f, currentTile.Y - 0.5f, -1), 
+                                        new Vector3(currentTile.X + 0.5f, currentTile.Y + 0.5f, -1), 
+                                        new Vector3(currentTile.X - 0.5f, currentTile.Y + 0.5f, -1),
+                                        new Vector3(currentTile.X - 0.5f, currentTile.Y - 0.5f, -1)};
+            MouseController.Instance.LineRenderer.SetPositions(LinePoints);
+            MouseController.Instance.LineRenderer.positionCount = 5;
+        }
         if (Input.GetMouseButtonDown(0) && canBuildHere) {
             // A left click on a valid tile queues one BuildMine job for this tile alone.
             Job newJob = Job.CreateJob(Job.JobType.BuildMine, currentTile, null);

@@ -38,14 +38,16 @@ class BuildPlantMouseMode : MouseMode
 
         MouseController.Instance.LineRenderer.enabled = true;
         MouseController.Instance.LineRenderer.material.color= (canBuildHere) ? Color.green : Color.red;
-        // Draw line around mouse
-        Vector3[] LinePoints = {new Vector3(currentTile.X - 0.5f, currentTile.Y - 0.5f, -1), 
-                                    new Vector3(currentTile.X + 0.5f, currentTile.Y - 0.5f, -1), 
-                                    new Vector3(currentTile.X + 0.5f, currentTile.Y + 0.5f, -1), 
-                                    new Vector3(currentTile.X - 0.5f, currentTile.Y + 0.5f, -1),
-                                    new Vector3(currentTile.X - 0.5f, currentTile.Y - 0.5f, -1)};
-        MouseController.Instance.LineRenderer.SetPositions(LinePoints);
-        MouseController.Instance.LineRenderer.positionCount = 5;
+        if (currentTile != null) {
+            // Draw line around mouse
+            Vector3[] LinePoints = {new Vector3(currentTile.X - 0.5f, currentTile.Y - 0.5f, -1), 
+                                        new Vector3(currentTile.X + 0.5f, currentTile.Y - 0.5f, -1), 
+                                        new Vector3(currentTile.X + 0.5f, currentTile.Y + 0.5f, -1), 
+                                        new Vector3(currentTile.X - 0.5f, currentTile.Y + 0.5f, -1),
+                                        new Vector3(currentTile.X - 0.5f, currentTile.Y - 0.5f, -1)};
+            MouseController.Instance.LineRenderer.SetPositions(LinePoints);
+            MouseController.Instance.LineRenderer.positionCount = 5;
+        }
         if (Input.GetMouseButtonDown(0) && canBuildHere) {
             // The second tile argument is null because a plant covers one tile.
             Job newJob = Job.CreateJob(Job.JobType.BuildPlant, currentTile, null);

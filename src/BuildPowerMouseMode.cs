@@ -98,7 +98,7 @@ internal class BuildPowerMouseMode : MouseMode
                     {
                         // Tiles that already carry lines are skipped, so dragging over an existing
                         // line only adds the missing pieces.
-                        if (!LevelManager.Instance.WorldMap.GetTileAt(sx, y).HasPowerLines)
+                        if (LevelManager.Instance.WorldMap.GetTileAt(sx, y) != null && !LevelManager.Instance.WorldMap.GetTileAt(sx, y).HasPowerLines)
                         {
                             Job Jobby = Job.CreateJob(Job.JobType.BuildPower, LevelManager.Instance.WorldMap.GetTileAt(sx, y), null);
                         }
@@ -108,7 +108,7 @@ internal class BuildPowerMouseMode : MouseMode
                 {
                     for (int y = ey; y <= sy; y++)
                     {
-                        if (!LevelManager.Instance.WorldMap.GetTileAt(sx, y).HasPowerLines)
+                        if (LevelManager.Instance.WorldMap.GetTileAt(sx, y) != null && !LevelManager.Instance.WorldMap.GetTileAt(sx, y).HasPowerLines)
                         {
                             Job Jobby = Job.CreateJob(Job.JobType.BuildPower, LevelManager.Instance.WorldMap.GetTileAt(sx, y), null);
                         }
@@ -119,7 +119,7 @@ internal class BuildPowerMouseMode : MouseMode
             {
                 for (int x = sx; x <= ex; x++)
                 {
-                    if (!LevelManager.Instance.WorldMap.GetTileAt(x, sy).HasPowerLines)
+                    if (LevelManager.Instance.WorldMap.GetTileAt(x, sy) != null && !LevelManager.Instance.WorldMap.GetTileAt(x, sy).HasPowerLines)
                     {
                         Job Jobby = Job.CreateJob(Job.JobType.BuildPower, LevelManager.Instance.WorldMap.GetTileAt(x, sy), null);
                     }
@@ -129,7 +129,7 @@ internal class BuildPowerMouseMode : MouseMode
             {
                 for (int x = ex; x <= sx; x++)
                 {
-                    if (!LevelManager.Instance.WorldMap.GetTileAt(x, sy).HasPowerLines)
+                    if (LevelManager.Instance.WorldMap.GetTileAt(x, sy) != null && !LevelManager.Instance.WorldMap.GetTileAt(x, sy).HasPowerLines)
                     {
                         Job Jobby = Job.CreateJob(Job.JobType.BuildPower, LevelManager.Instance.WorldMap.GetTileAt(x, sy), null);
                     }

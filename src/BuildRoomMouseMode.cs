@@ -123,8 +123,8 @@ class BuildRoomMouseMode : MouseMode
 
     /// <summary>
     /// The whole rectangle is refused if any tile is empty space, ship, a ship connection, or a
-    /// mine, condenser, generator or life support, or has a queued job. Each tile is used without a
-    /// null check, so a rectangle past the map edge depends on GetTileAt.
+    /// mine, condenser, generator or life support, or has a queued job. A tile past the map edge is
+    /// empty space.
     /// </summary>
     bool BuildIsOK(int curx, int cury) {
         int xStart = sx;
@@ -147,7 +147,7 @@ class BuildRoomMouseMode : MouseMode
         for (int i = xStart; i <= xEnd; i ++ ) {
             for (int j = yStart; j <= yEnd; j ++ ) {
                 Tile t = LevelManager.Instance.WorldMap.GetTileAt(i, j);
-                if(t.Type == Tile.TileType.Unbuildable || t.Type == Tile.TileType.Ship || t.WaitingBuild || t.Type == Tile.TileType.ShipConnection || t.Type == Tile.TileType.Mine || t.Type == Tile.TileType.Condenser || t.Type == Tile.TileType.Generator || t.Type == Tile.TileType.LifeSupport){
+                if(t == null || t.Type == Tile.TileType.Unbuildable || t.Type == Tile.TileType.Ship || t.WaitingBuild || t.Type == Tile.TileType.ShipConnection || t.Type == Tile.TileType.Mine || t.Type == Tile.TileType.Condenser || t.Type == Tile.TileType.Generator || t.Type == Tile.TileType.LifeSupport){
                     return false;
                 }
             }

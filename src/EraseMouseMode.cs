@@ -64,6 +64,8 @@ internal class EraseMouseMode : MouseMode
                 (currentTile.Type == Tile.TileType.Bed_0 || currentTile.Type == Tile.TileType.Dispenser || currentTile.Type == Tile.TileType.Hydroponics ||
                 currentTile.Type == Tile.TileType.LifeSupport || currentTile.Type == Tile.TileType.Wall || currentTile.Type == Tile.TileType.Bed_1) ?
                 Tile.TileType.Floor : Tile.TileType.Soil;
+            // Neighbouring walls lose their joint towards the erased tile.
+            LevelManager.Instance.FixWalls(currentTile);
 
             // The erased tile no longer draws power.
             currentTile.PowerRequired = 0;

@@ -223,11 +223,11 @@ public class LevelManager : MonoBehaviour
 
 	public void FixWalls(Tile t)
 	{
-		foreach (Tile adjacent in t.GetNeighbors())
+		foreach (Tile adjacent in t.GetAllNeighbors())
 		{
-			if (t.Type == Tile.TileType.Wall)
+			if (adjacent.Type == Tile.TileType.Wall)
 			{
-				t.Type = Tile.TileType.Wall;
+				adjacent.Type = Tile.TileType.Wall;
 			}
 		}
 	}

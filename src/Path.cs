@@ -61,7 +61,7 @@ internal class Path
                     if (g[neighbor] > g[current] + EnterCost(neighbor))
                     {
                         g[neighbor] = g[current] + EnterCost(neighbor);
-                        f[neighbor] = g[current] + CostEstimate(neighbor, end);
+                        f[neighbor] = (g[neighbor] + CostEstimate(neighbor, end)/2);
                         parent[neighbor] = current;
                     }
                 }

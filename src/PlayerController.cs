@@ -443,6 +443,11 @@ public class PlayerController : MonoBehaviour
         // the second job tile where there is one.
         if (Tile.CostEstimate(currentJob.JobTile, currentTile) > 1 && (currentJob.JobTile2 == null || Tile.CostEstimate(currentJob.JobTile2, currentTile) > 1))
         {
+            // The resources spent on arrival come back, so the next arrival spends them once.
+            foreach (KeyValuePair<string, int> kvp in currentJob.RequiredResources)
+            {
+                CryOSResources[kvp.Key] += kvp.Value;
+            }
             state = PlayerState.PathingToJob;
             return;
         }

@@ -93,6 +93,10 @@ public class JobTests
 		Assert.Equal(play.At(1, 0).PowerNetwork, end.PowerNetwork);
 		GameObject[,] wires = Play.Field<GameObject[,]>(LevelManager.Instance, "wireObjects");
 		Assert.Equal(LevelManager.Instance.PoweredColor, wires[end.X, end.Y].GetComponent<SpriteRenderer>().color);
+
+		// A run past the map's edge queues its tiles on the map.
+		play.Run("mouse 1 " + play.Ship.Y, "down 0", "frames 1", "mouse -3 " + play.Ship.Y, "frames 1", "up 0", "frames 1");
+		Assert.Equal(2, JobQueue.Instance.JobCount);
 	}
 
 	[Theory]
@@ -244,6 +248,20 @@ public class JobTests
 
 		play.Run("ui MouseController.SetMode Wire", "ui MouseController.SetMode Nonsense");
 		Assert.IsType<NormalMouseMode>(MouseController.Instance.mouseMode);
+
+		// A click off the map builds nothing, and the right click still leaves.
+		foreach (string mode in new[] { "Condenser", "Dispenser", "Door", "Hydroponics", "Mine", "LifeSupport", "Bed", "Room" })
+		{
+			play.Run("ui MouseController.SetMode " + mode, "mouse -3 " + play.Ship.Y, "down 0", "frames 1", "up 0", "frames 1", "down 1", "frames 1", "up 1", "frames 1");
+			Assert.IsType<NormalMouseMode>(MouseController.Instance.mouseMode);
+		}
+		Tile top = play.Map.GetTileAt(play.Ship.X, 39);
+		top.Type = Tile.TileType.Floor;
+		play.Run("ui MouseController.SetMode Bed");
+		play.Click(top);
+		play.Click(top, 1);
+		Assert.IsType<NormalMouseMode>(MouseController.Instance.mouseMode);
+		Assert.Equal(0, JobQueue.Instance.JobCount);
 	}
 
 	[Fact]
@@ -443,5 +461,14 @@ public class JobTests
 		Queue<Tile> path = Play.Field<Queue<Tile>>(play.Worker, "path");
 		Assert.Equal(8, path.Count);
 		Assert.Equal(play.Ship, path.Last());
+
+		// Moved away mid-job, the worker walks back and spends the job's steel once.
+		play.Run("ui MouseController.SetMode Room");
+		play.Drag(play.At(-1, -5), play.At(-1, -5));
+		Assert.True(play.RunUntil(() => play.Worker.State == "DoingJob", 1000));
+		play.Run("ui PlayerController.SetPosition " + play.Ship.X + " " + play.Ship.Y);
+		Assert.True(play.RunUntilIdle(2000));
+		Assert.Equal(Tile.TileType.Wall, play.At(-1, -5).Type);
+		Assert.Equal(140 - 5, play.Total("Steel"));
 	}
 }

@@ -173,6 +173,11 @@ public class RuleTests
 		play.Set(-2, -3, Tile.TileType.Wall);
 		play.Set(-3, -4, Tile.TileType.Wall);
 		Assert.Same(TileManager.Instance.wallSprite[15], TileManager.Instance[wall]);
+		// A set type renders that tile alone; FixWalls renders the walls beside a tile again.
+		SpriteRenderer shown = Play.Field<TileScript>(wall, "tileScript").GetComponent<SpriteRenderer>();
+		Assert.Same(TileManager.Instance.wallSprite[1 + 8], shown.sprite);
+		LevelManager.Instance.FixWalls(play.At(-3, -4));
+		Assert.Same(TileManager.Instance.wallSprite[15], shown.sprite);
 
 		Assert.Null(TileManager.Instance.WireSprite(wall.X, wall.Y));
 		wall.HasPowerLines = true;
