@@ -50,7 +50,7 @@ class BuildBedMouseMode :  MouseMode
             MouseController.Instance.LineRenderer.positionCount = 5;
         }
         if (Input.GetMouseButtonDown(0) && canBuildHere) {
-            Job newJob = Job.CreateJob(Job.JobType.BuildBed, currentTile, currTile2);
+            Job.CreateJob(Job.JobType.BuildBed, currentTile, currTile2);
         }else if (Input.GetMouseButtonDown(1)) {
             MouseController.Instance.SetMode("Normal");
         }

@@ -51,7 +51,7 @@ class BuildCondenserMouseMode :  MouseMode
         if (Input.GetMouseButtonDown(0) && canBuildHere) {
             // A click queues the job; nothing stops a click each frame, but WaitingBuild rejects
             // repeat clicks on the same tile.
-            Job newJob = Job.CreateJob(Job.JobType.BuildWaterCondenser, currentTile, null);
+            Job.CreateJob(Job.JobType.BuildWaterCondenser, currentTile, null);
         }else if (Input.GetMouseButtonDown(1)) {
             MouseController.Instance.SetMode("Normal");
         }

@@ -52,7 +52,7 @@ class BuildDispenserMouseMode : MouseMode
         }
         if (Input.GetMouseButtonDown(0) && canBuildHere) {
             // The second tile argument is null because a dispenser covers one tile.
-            Job newJob = Job.CreateJob(Job.JobType.BuildWaterDispenser, currentTile, null);
+            Job.CreateJob(Job.JobType.BuildWaterDispenser, currentTile, null);
         }else if (Input.GetMouseButtonDown(1)) {
             MouseController.Instance.SetMode("Normal");
         }

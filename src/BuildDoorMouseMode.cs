@@ -36,7 +36,7 @@ class BuildDoorMouseMode : MouseMode
             }
             if (Input.GetMouseButtonDown(0)) {
                 if (OKToBuild) {
-                    Job newJob = Job.CreateJob(Job.JobType.BuildDoor, currentTile, null);
+                    Job.CreateJob(Job.JobType.BuildDoor, currentTile, null);
                 }
             }else if(Input.GetMouseButtonDown(1))
             {

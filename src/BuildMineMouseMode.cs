@@ -53,7 +53,7 @@ class BuildMineMouseMode : MouseMode
         }
         if (Input.GetMouseButtonDown(0) && canBuildHere) {
             // A left click on a valid tile queues one BuildMine job for this tile alone.
-            Job newJob = Job.CreateJob(Job.JobType.BuildMine, currentTile, null);
+            Job.CreateJob(Job.JobType.BuildMine, currentTile, null);
         }else if(Input.GetMouseButtonDown(1))
         {
             // A right click leaves the mode, and SetMode calls ExitMode to hide the outline.

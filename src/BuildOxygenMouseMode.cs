@@ -49,7 +49,7 @@ class BuildOxygenMouseMode : MouseMode
         }
         if (Input.GetMouseButtonDown(0) && canBuildHere) {
             // The second tile argument is null because life support covers one tile.
-            Job newJob = Job.CreateJob(Job.JobType.BuildLifeSupport, currentTile, null);
+            Job.CreateJob(Job.JobType.BuildLifeSupport, currentTile, null);
         }else if (Input.GetMouseButtonDown(1)) {
             MouseController.Instance.SetMode("Normal");
         }

@@ -50,7 +50,7 @@ class BuildPlantMouseMode : MouseMode
         }
         if (Input.GetMouseButtonDown(0) && canBuildHere) {
             // The second tile argument is null because a plant covers one tile.
-            Job newJob = Job.CreateJob(Job.JobType.BuildPlant, currentTile, null);
+            Job.CreateJob(Job.JobType.BuildPlant, currentTile, null);
         }else if (Input.GetMouseButtonDown(1)) {
             MouseController.Instance.SetMode("Normal");
         }

@@ -86,8 +86,6 @@ internal class BuildPowerMouseMode : MouseMode
         {
             // Finish Drag
 
-            Vector3 mousePos = CameraController.Instance.Camera.ScreenToWorldPoint(Input.mousePosition);
-
             // Each branch walks from the lower to the higher coordinate with inclusive bounds. A
             // zero-length drag queues just the start tile.
             if (sx == ex)
@@ -100,7 +98,7 @@ internal class BuildPowerMouseMode : MouseMode
                         // line only adds the missing pieces.
                         if (LevelManager.Instance.WorldMap.GetTileAt(sx, y) != null && !LevelManager.Instance.WorldMap.GetTileAt(sx, y).HasPowerLines)
                         {
-                            Job Jobby = Job.CreateJob(Job.JobType.BuildPower, LevelManager.Instance.WorldMap.GetTileAt(sx, y), null);
+                            Job.CreateJob(Job.JobType.BuildPower, LevelManager.Instance.WorldMap.GetTileAt(sx, y), null);
                         }
                     }
                 }
@@ -110,7 +108,7 @@ internal class BuildPowerMouseMode : MouseMode
                     {
                         if (LevelManager.Instance.WorldMap.GetTileAt(sx, y) != null && !LevelManager.Instance.WorldMap.GetTileAt(sx, y).HasPowerLines)
                         {
-                            Job Jobby = Job.CreateJob(Job.JobType.BuildPower, LevelManager.Instance.WorldMap.GetTileAt(sx, y), null);
+                            Job.CreateJob(Job.JobType.BuildPower, LevelManager.Instance.WorldMap.GetTileAt(sx, y), null);
                         }
                     }
                 }
@@ -121,7 +119,7 @@ internal class BuildPowerMouseMode : MouseMode
                 {
                     if (LevelManager.Instance.WorldMap.GetTileAt(x, sy) != null && !LevelManager.Instance.WorldMap.GetTileAt(x, sy).HasPowerLines)
                     {
-                        Job Jobby = Job.CreateJob(Job.JobType.BuildPower, LevelManager.Instance.WorldMap.GetTileAt(x, sy), null);
+                        Job.CreateJob(Job.JobType.BuildPower, LevelManager.Instance.WorldMap.GetTileAt(x, sy), null);
                     }
                 }
             }
@@ -131,7 +129,7 @@ internal class BuildPowerMouseMode : MouseMode
                 {
                     if (LevelManager.Instance.WorldMap.GetTileAt(x, sy) != null && !LevelManager.Instance.WorldMap.GetTileAt(x, sy).HasPowerLines)
                     {
-                        Job Jobby = Job.CreateJob(Job.JobType.BuildPower, LevelManager.Instance.WorldMap.GetTileAt(x, sy), null);
+                        Job.CreateJob(Job.JobType.BuildPower, LevelManager.Instance.WorldMap.GetTileAt(x, sy), null);
                     }
                 }
             }

@@ -70,10 +70,10 @@ class BuildRoomMouseMode : MouseMode
                             if (NeedToBuild(t)) {
                                 if ((i == xStart) || (i == xEnd) || (j == yStart) || (j == yEnd)) {
                                     // Build Wall
-                                    Job newJob = Job.CreateJob(Job.JobType.BuildWall, t, null);
+                                    Job.CreateJob(Job.JobType.BuildWall, t, null);
                                 } else {
                                     // Build Floor
-                                    Job newJob = Job.CreateJob(Job.JobType.BuildFloor, t, null);
+                                    Job.CreateJob(Job.JobType.BuildFloor, t, null);
                                 }
                             }
                         }

@@ -70,7 +70,7 @@ internal class BuildSolarPanelMouseMode : MouseMode
 
         if (Input.GetMouseButtonDown(0) && canBuildHere)
         {
-            Job Jobby = Job.CreateJob(Job.JobType.BuildGenerator, currentTile, null);
+            Job.CreateJob(Job.JobType.BuildGenerator, currentTile, null);
         }
         else if (Input.GetMouseButtonDown(1)) // Cancel current build
         {
