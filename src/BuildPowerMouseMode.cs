@@ -32,11 +32,8 @@ internal class BuildPowerMouseMode : MouseMode
             Vector3 mousePos = CameraController.Instance.Camera.ScreenToWorldPoint(Input.mousePosition);
             // Tile centres sit on whole numbers, so adding 0.5 before the cast rounds positive
             // coordinates to the nearest tile. For example, 3.6 becomes 4 and 3.4 becomes 3.
-            int x = (int)(mousePos.x + 0.5f);
-            int y = (int)(mousePos.y + 0.5f);
-
-            sx = x;
-            sy = y;
+            sx = (int)(mousePos.x + 0.5f);
+            sy = (int)(mousePos.y + 0.5f);
 
             dragging = true;
         }

@@ -29,10 +29,8 @@ class BuildRoomMouseMode : MouseMode
             // The outline is widened to one tile while dragging and set back to 0.1 when leaving
             // by right click.
             MouseController.Instance.LineRenderer.endWidth = MouseController.Instance.LineRenderer.startWidth = 1;
-            int cx = (int) (mouseCurrentLocation.x + 0.5f);
-            int cy = (int) (mouseCurrentLocation.y + 0.5f);
-            sx = cx;
-            sy = cy;
+            sx = mouseCx;
+            sy = mouseCy;
             dragging = true;
         }else if (Input.GetMouseButtonDown(1)){
             MouseController.Instance.LineRenderer.endWidth = MouseController.Instance.LineRenderer.startWidth = 0.1f;
@@ -47,8 +45,8 @@ class BuildRoomMouseMode : MouseMode
                     int xStart = sx;
                     int yStart = sy;
 
-                    int xEnd = (int) mouseCx;
-                    int yEnd = (int) mouseCy;
+                    int xEnd = mouseCx;
+                    int yEnd = mouseCy;
                     // Swap xStart and xEnd
                     if (xStart > xEnd) {
                         xStart = xEnd + xStart;

@@ -150,7 +150,7 @@ public class LevelManager : MonoBehaviour
 		// that runs through the ship tiles.
 		shipConnect.Type = Tile.TileType.ShipConnection;
 		PlayerController.Instance.ShipResourceTile = worldMap.GetTileAt(midPoint + 5, midPointY - 3);
-		PlayerController.Instance.SetPosition(worldMap.GetTileAt(midPoint + 5, midPointY - 2));
+		PlayerController.Instance.SetPosition(shipPod);
 		CameraController.Instance.SetPosition(shipPod.X, shipPod.Y);
 		this.UpdatePowerNodes();
 	}

@@ -337,9 +337,9 @@ public class PlayerController : MonoBehaviour
 
         // The worker loads up to 200 units in proportion to the job's needs, each capped by ship
         // stock. For example, a job needing 10 copper and 30 steel loads 50 copper and 150 steel.
-        float copperRatio = ((float)jobCopper / (float)jobTotal);
-        float steelRatio = ((float)jobSteel / (float)jobTotal);
-        float siliRatio = ((float)jobSilicon / (float)jobTotal);
+        float copperRatio = (float)jobCopper / jobTotal;
+        float steelRatio = (float)jobSteel / jobTotal;
+        float siliRatio = (float)jobSilicon / jobTotal;
 
         int copperAmt = (int)(copperRatio * 200);
         int steelAmt = (int)(steelRatio * 200);
