@@ -13,7 +13,7 @@ class BuildDoorMouseMode : MouseMode
 
     public override void MouseHandler()
     {
-        // Scrolling takes the whole frame, so no build check or click happens while zooming.
+        // Scrolling takes the whole frame, so no build check or click happens while the view pans.
         if(CheckScroll()) return;
             currentTile = MouseController.Instance.TileUnderCursor;
 

@@ -47,26 +47,26 @@ public class MusicManager : MonoBehaviour
         // song follows. The same song can be picked twice in a row.
         if (!audioSource.isPlaying && songs.Count > 0)
         {
-            int num = UnityEngine.Random.Range(0, songs.Count);
-            PlaySong(songs[num].Name, false);
+            int index = UnityEngine.Random.Range(0, songs.Count);
+            PlaySong(songs[index].Name, false);
         }
     }
 
     public void PlaySong(string Name, bool loop=false)
     {
-        SoundClip S = null;
+        SoundClip song = null;
 
         foreach (SoundClip sc in songs)
         {
             if (sc.Name == Name)
             {
-                S = sc;
+                song = sc;
                 break;
             }
         }
 
         // Unknown names are ignored.
-        if (S == null)
+        if (song == null)
         {
             return;
         }
@@ -76,9 +76,9 @@ public class MusicManager : MonoBehaviour
             return;
         }
 
-        audioSource.clip = S.AudioClip;
+        audioSource.clip = song.AudioClip;
         audioSource.loop = loop;
-        audioSource.volume = S.Volume;
+        audioSource.volume = song.Volume;
         audioSource.Play();
     }
 }

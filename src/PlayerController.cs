@@ -55,7 +55,7 @@ public class PlayerController : MonoBehaviour
     /// Job types that were cancelled for lack of supplies. A job of such a type is only started
     /// again once ship plus carried stock covers it.
     /// </summary>
-    List<Type> undoableJobTypes = new List<Type>();
+    List<Type> unsuppliedJobTypes = new List<Type>();
 
     public float tileMoveTime = 1f;
 
@@ -188,8 +188,8 @@ public class PlayerController : MonoBehaviour
             // We go the job
             currentJob = JobQueue.Instance.Dequeue();
 
-            // If the job is one of the types that we can undo, we need to check if we have enough stuff, if we don't put the job back into the queue and return
-            if (undoableJobTypes.Contains(currentJob.GetType()))
+            // If the job is one of the types that we could not supply, we need to check if we have enough stuff, if we don't put the job back into the queue and return
+            if (unsuppliedJobTypes.Contains(currentJob.GetType()))
             {
                 // Counts ship plus carried stock, since the worker can still fetch from the ship.
                 if (!HaveSuppliesTotal())
@@ -202,7 +202,7 @@ public class PlayerController : MonoBehaviour
                 {
                     // The type is cleared once one job of it can be covered, so later jobs of that
                     // type skip this check.
-                    undoableJobTypes.Remove(currentJob.GetType());
+                    unsuppliedJobTypes.Remove(currentJob.GetType());
                 }
             }
 
@@ -374,7 +374,7 @@ public class PlayerController : MonoBehaviour
         if (!HaveSupplies())
         {
             MessageSystem.Instance.AddMessage("There are not enough supplies for " + currentJob.Description() + "!", "red");
-            undoableJobTypes.Add(currentJob.GetType());
+            unsuppliedJobTypes.Add(currentJob.GetType());
             CancelJob();
         }
         else

@@ -91,9 +91,9 @@ public class TileManager : MonoBehaviour
 			switch (tile.Type)
 			{
 			case Tile.TileType.Door:
-				Tile tempTile = LevelManager.Instance.WorldMap.GetTileAt(tile.X + 1, tile.Y);
-				Tile tempTile2 = LevelManager.Instance.WorldMap.GetTileAt(tile.X - 1, tile.Y);
-				if (tempTile != null && tempTile2 != null && tempTile.Type == Tile.TileType.Wall && tempTile2.Type == Tile.TileType.Wall)
+				Tile rightTile = LevelManager.Instance.WorldMap.GetTileAt(tile.X + 1, tile.Y);
+				Tile leftTile = LevelManager.Instance.WorldMap.GetTileAt(tile.X - 1, tile.Y);
+				if (rightTile != null && leftTile != null && rightTile.Type == Tile.TileType.Wall && leftTile.Type == Tile.TileType.Wall)
 				{
 					tile.TileOrientation = Tile.Orientation.Horizontal;
 					return doorSprite[0];
