@@ -94,7 +94,9 @@ public class JobTests
 		GameObject[,] wires = Play.Field<GameObject[,]>(LevelManager.Instance, "wireObjects");
 		Assert.Equal(LevelManager.Instance.PoweredColor, wires[end.X, end.Y].GetComponent<SpriteRenderer>().color);
 
-		// A run past the map's edge queues its tiles on the map.
+		// A run past the map's edge queues its tiles on the map. The view is centred first, so the
+		// cursor stays clear of the screen's edge, where it would pan.
+		CameraController.Instance.SetPosition(20, play.Ship.Y);
 		play.Run("mouse 1 " + play.Ship.Y, "down 0", "frames 1", "mouse -3 " + play.Ship.Y, "frames 1", "up 0", "frames 1");
 		Assert.Equal(2, JobQueue.Instance.JobCount);
 	}
@@ -249,7 +251,9 @@ public class JobTests
 		play.Run("ui MouseController.SetMode Wire", "ui MouseController.SetMode Nonsense");
 		Assert.IsType<NormalMouseMode>(MouseController.Instance.mouseMode);
 
-		// A click off the map builds nothing, and the right click still leaves.
+		// A click off the map builds nothing, and the right click still leaves. The view is centred
+		// first, so the cursor stays clear of the screen's edge, where it would pan.
+		CameraController.Instance.SetPosition(20, play.Ship.Y);
 		foreach (string mode in new[] { "Condenser", "Dispenser", "Door", "Hydroponics", "Mine", "LifeSupport", "Bed", "Room" })
 		{
 			play.Run("ui MouseController.SetMode " + mode, "mouse -3 " + play.Ship.Y, "down 0", "frames 1", "up 0", "frames 1", "down 1", "frames 1", "up 1", "frames 1");
